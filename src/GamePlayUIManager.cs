@@ -24,10 +24,9 @@ public class GamePlayUIManager : MonoBehaviour
     public GameObject[] controls;
     void Awake()
     {
-        // The flags are static and carry over from the previous scene, so they are cleared before
-        // anything reads them.
-        GameConstants.LevelComplete = false;
-        GameConstants.LevelFailed = false;
+        // The flags and the level counters are static and carry over from the previous scene, so
+        // they are cleared before anything reads them.
+        ResetAllStatics();
     }
 
     void Start()
@@ -140,7 +139,12 @@ public class GamePlayUIManager : MonoBehaviour
     }
     public void OnBtnMainMenu()
     {
+        MuteAudio(false);
+        SoundManager.Instance.PlayBtnClickSound();
+        SoundManager.Instance.StopLevelEndSound();
+        Time.timeScale = 1;
         SceneManager.LoadScene(1);
+        QuitAnalytics();
     }
 
     public void OnBtnPause()
@@ -194,6 +198,9 @@ public class GamePlayUIManager : MonoBehaviour
     {
         GameConstants.LevelComplete = false;
         GameConstants.LevelFailed = false;
+        RockCollection.count = 0;
+        StoneCollector.done = false;
+        ParkingCollider.count = 0;
     }
 
     /// <summary>

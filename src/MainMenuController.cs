@@ -84,7 +84,7 @@ public class MainMenuController : MonoBehaviour
         SoundManager.Instance.PlayBtnClickSound();
         // The analytics call after Quit may not run, because Quit ends the app on device.
         Application.Quit();
-        Ads_Analytics.Instance.ExitNoBtn_Analytics();
+        Ads_Analytics.Instance.ExitYesBtn_Analytics();
     }
 
     public void OnBtnNo()
@@ -92,7 +92,7 @@ public class MainMenuController : MonoBehaviour
         SoundManager.Instance.PlayBtnClickSound();
         exitPanel.SetActive(false);
         mainPanel.SetActive(true);
-        Ads_Analytics.Instance.ExitYesBtn_Analytics();
+        Ads_Analytics.Instance.ExitNoBtn_Analytics();
     }
     public void OnBtnPrivacyPolicy()
     {

@@ -6,9 +6,10 @@ using UnityEngine;
 /// </summary>
 public class ParkingCollider : MonoBehaviour {
     /// <summary>
-    /// Static, so every instance shares one count across both wheels and all zones in the scene.
+    /// Static, so every instance shares one count across both wheels and all zones in the scene;
+    /// GamePlayUIManager resets it when a level loads.
     /// </summary>
-    private static int count = 0; // 2 is max count
+    internal static int count = 0; // 2 is max count
     private GamePlayUIManager gpuic;
     Coroutine lastCoroutine;
     void OnTriggerEnter(Collider other) {

@@ -5,9 +5,10 @@ public class RockCollection : MonoBehaviour
     [SerializeField] private Text _countText;
 
     /// <summary>
-    /// Static, so the count is shared by every instance and is not reset when a new one is created.
+    /// Static, so the count is shared by every instance; GamePlayUIManager resets it when a level
+    /// loads.
     /// </summary>
-    private static int count=0;
+    internal static int count=0;
     int totalPickables;
 
     private void OnTriggerEnter(Collider other)

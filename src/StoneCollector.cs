@@ -10,7 +10,8 @@ public class StoneCollector : MonoBehaviour
     [SerializeField] private float _time=15f;
 
     /// <summary>
-    /// Static and never reset here, so once set it also stops spawning for later instances.
+    /// Static, so once set it stops spawning for every instance; GamePlayUIManager resets it when a
+    /// level loads.
     /// </summary>
     public  static bool done=false;
     
