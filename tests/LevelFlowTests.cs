@@ -103,3 +103,201 @@ public class LeavingLevelTests : Play
         Assert.Equal(2, completed);
     }
 }
+
+public class LevelRunTests : Play
+{
+    static string Timer => Find("Timer").GetComponent<UnityEngine.UI.Text>().text;
+
+    [Fact]
+    public void LevelShowsItsChildAndCountsDownItsTimeTillTimeStops()
+    {
+        Level(3);
+        Assert.NotNull(Find("Level3"));
+        Assert.Null(Find("Level2"));
+        Assert.Equal("02:29", Timer);
+        Host.Run(10);
+        Assert.Equal("02:19", Timer);
+        Time.timeScale = 0;
+        Host.Run(5);
+        Assert.Equal("02:19", Timer);
+    }
+
+    [Theory]
+    [InlineData(0, false, false)]
+    [InlineData(1, true, false)]
+    [InlineData(2, false, true)]
+    public void ControlsSetTheSteering(int controls, bool accelerometer, bool steeringWheel)
+    {
+        PlayerPrefs.SetInt("Controls", controls);
+        RCC_Settings.Instance.useAccelerometerForSteering = !accelerometer;
+        RCC_Settings.Instance.useSteeringWheelForSteering = !steeringWheel;
+        Level(2);
+        Assert.Equal(accelerometer, RCC_Settings.Instance.useAccelerometerForSteering);
+        Assert.Equal(steeringWheel, RCC_Settings.Instance.useSteeringWheelForSteering);
+    }
+
+    [Fact]
+    public void FirstLevelPlaysTheIntroThenShowsTheLevelAndDropsTheFade()
+    {
+        Level(1);
+        Assert.NotNull(Find("IntroCutscene"));
+        Assert.Null(Find("Level1"));
+        Host.Run(4.4f);
+        Assert.NotNull(Find("Fade"));
+        Host.Run(0.2f);
+        Assert.NotNull(Find("Level1"));
+        Assert.Null(Find("IntroCutscene"));
+        Assert.Null(Find("Fade"));
+    }
+
+    [Fact]
+    public void TimeOutFailsTheLevelOnce()
+    {
+        Level(2);
+        Host.Run(119.9f);
+        Assert.Null(Find("LevelFailDialog"));
+        Host.Run(0.2f);
+        Host.Run(1);
+        Assert.NotNull(Find("LevelFailDialog"));
+        Assert.Single(GA_Analytics.hits, hit => hit == "Level Progression: Level 2 Failed");
+        Assert.Equal("00:00", Timer);
+    }
+
+    [Fact]
+    public void LevelFailShowsDialogHidesControlsPlaysFailSoundAndReports()
+    {
+        Level(4);
+        Tap("OK");
+        EventManager.Instance.LevelFailedEvent();
+        var end = SoundManager.Instance.levelEndSound;
+        Assert.NotNull(Find("LevelFailDialog"));
+        Assert.Null(Find("DriveControls"));
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(end.isPlaying && end.enabled && !end.mute && end.clip.name == "LevelFail");
+        Assert.True(SoundManager.Instance.musicSource.mute);
+        Assert.Contains("Level Progression: Level 4 Failed", GA_Analytics.hits);
+        Assert.True(GameConstants.LevelFailed);
+    }
+
+    [Fact]
+    public void CompletingAnEarlierOrTheLastLevelOpensNone()
+    {
+        Level(2, 5);
+        EventManager.Instance.LevelCompleteEvent();
+        Assert.Equal(5, PlayerPrefs.GetInt("LevelOpened"));
+        Level(10, 10);
+        EventManager.Instance.LevelCompleteEvent();
+        Assert.Equal(10, PlayerPrefs.GetInt("LevelOpened"));
+    }
+}
+
+public class GameplayUITests : Play
+{
+    static bool[] Controls => new[] { "DriveControls", "CameraControls", "ExtraControls" }.Select(n => Find(n) != null).ToArray();
+
+    [Theory]
+    [InlineData(1, true)]
+    [InlineData(2, false)]
+    public void ObjectiveHidesTheControlsAndOkShowsThem(int level, bool third)
+    {
+        Level(level);
+        Assert.Equal(new[] { false, false, false }, Controls);
+        Assert.StartsWith("Level " + level + ":", Find("Objective").GetComponent<UnityEngine.UI.Text>().text);
+        Tap("OK");
+        Assert.Null(Find("ObjectiveDialog"));
+        Assert.Equal(new[] { true, true, third }, Controls);
+    }
+
+    [Fact]
+    public void PauseAndResumeSwitchTimeControlsAudioListenerAndBanner()
+    {
+        Level(2);
+        Tap("OK");
+        Tap("Pause");
+        var music = SoundManager.Instance.musicSource;
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(new[] { false, false, false }, Controls);
+        Assert.True(music.mute && !music.enabled);
+        Assert.False(Object.FindObjectOfType<AudioListener>().enabled);
+        Assert.True(ConsoliAds.Instance.bannerShowing);
+        Assert.Contains("Screen Navigation: Navigation: Pause Button Pressed", GA_Analytics.hits);
+        Tap("Resume");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(new[] { true, true, false }, Controls);
+        Assert.True(!music.mute && music.enabled);
+        Assert.True(Object.FindObjectOfType<AudioListener>().enabled);
+        Assert.False(ConsoliAds.Instance.bannerShowing);
+        Assert.Contains("Screen Navigation: Pause Panel: Resume Button Pressed", GA_Analytics.hits);
+        Assert.False(GameConstants.Paused);
+    }
+
+    [Fact]
+    public void RestartReloadsTheLevelAndReportsWhereItCameFromOnce()
+    {
+        Level(2);
+        Tap("OK");
+        Tap("Pause");
+        var before = Object.FindObjectOfType<GamePlayManager>();
+        Tap("Restart");
+        Host.Frame();
+        Assert.True(before == null);
+        Assert.NotNull(Find("Level2"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.Single(GA_Analytics.hits, hit => hit.Contains("Restarted"));
+        Assert.Contains("Level Progression: Level 2 Pause Menu: Level 2 Restarted", GA_Analytics.hits);
+    }
+
+    [Fact]
+    public void NextLevelLoadsTheNextOneAndAfterTheTenthTheMenu()
+    {
+        Level(4, 4);
+        EventManager.Instance.LevelCompleteEvent();
+        Tap("NextLevel");
+        Host.Frame();
+        Assert.Equal(5, PlayerPrefs.GetInt("LevelNo"));
+        Assert.NotNull(Find("Level5"));
+        Assert.Contains("Game Over Screen: Level 4 Complete Navigation: Next Button Pressed", GA_Analytics.hits);
+        Level(10, 10);
+        EventManager.Instance.LevelCompleteEvent();
+        Tap("NextLevel");
+        Host.Frame();
+        Assert.NotNull(Find("MainPanel"));
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void ContinueReloadsTheFailedLevelWithTimeAndSound()
+    {
+        Level(3);
+        EventManager.Instance.LevelFailedEvent();
+        Tap("Continue");
+        Host.Frame();
+        Assert.NotNull(Find("Level3"));
+        Assert.Null(Find("LevelFailDialog"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(SoundManager.Instance.musicSource.mute);
+        Assert.Null(SoundManager.Instance.levelEndSound.clip);
+    }
+
+    [Fact]
+    public void BackFromTheBackgroundPausesARunningLevelOnly()
+    {
+        Level(2);
+        Host.Pause(false);
+        Host.Frame();
+        Assert.Null(Find("PauseOnResumeDialog"));
+        Host.Run(1.5f);
+        Host.Pause(true);
+        Host.Pause(false);
+        Host.Frame();
+        Assert.NotNull(Find("PauseOnResumeDialog"));
+        Assert.Equal(0, Time.timeScale);
+        Tap("Resume");
+        Assert.Null(Find("PauseOnResumeDialog"));
+        Assert.Equal(1, Time.timeScale);
+        EventManager.Instance.LevelCompleteEvent();
+        Host.Pause(false);
+        Host.Frame();
+        Assert.Null(Find("PauseOnResumeDialog"));
+    }
+}
