@@ -36,8 +36,10 @@ public class ParkingCollider : MonoBehaviour {
             if (count < 0) {
                 count = 0;
             }
-            // gpuic is only looked up once a fill has started, so an exit before that skips the
-            // bar reset.
+            // The fill may have started on the other wheel's marker, so gpuic is looked up here too.
+            if (!gpuic) {
+                gpuic = FindObjectOfType<GamePlayUIManager>();
+            }
             if (gpuic) {
                 gpuic.parkingProgressBar.fillAmount = 0;
                 gpuic.parkingProgressBar.transform.parent.gameObject.SetActive(false);

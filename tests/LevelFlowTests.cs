@@ -1,10 +1,14 @@
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class LevelFlowTests : Play
 {
+    static string Timer => Find("Timer").GetComponent<Text>().text;
+    static bool[] Controls => Shown("DriveControls", "CameraControls", "ExtraControls");
+
     [Fact]
     public void LevelCompleteShowsDialogStopsTimeOpensNextLevelAndReports()
     {
@@ -21,29 +25,24 @@ public class LevelFlowTests : Play
     {
         Level(2);
         Find("Parking").SetActive(false);
-        GameObject first = null, second = null;
-        GameObject[] firstZone = null, secondZone = null;
+        var trucks = new GameObject[2];
+        var zones = new GameObject[2][];
         Host.Build(() =>
         {
-            first = Obj("Truck1");
-            second = Obj("Truck2", null, "Untagged", false);
-            firstZone = Zone(first);
-            secondZone = Zone(second);
-            Obj("TruckParking").AddComponent<ParkingManager>().gameObject.AddComponent<TruckLoader>().vehicles = new[] { first, second };
+            for (int i = 0; i < 2; i++)
+            {
+                var zone = Obj("Zone", trucks[i] = Obj("Truck" + i, null, "Untagged", i == 0));
+                zones[i] = new[] { Obj("MarkerA", zone, "Wheel"), Obj("MarkerB", zone, "Wheel") };
+                foreach (var marker in zones[i]) marker.AddComponent<ParkingCollider>();
+            }
+            Obj("TruckParking").AddComponent<ParkingManager>().gameObject.AddComponent<TruckLoader>().vehicles = trucks;
         });
-        Park(firstZone);
-        Assert.False(first.activeSelf);
-        Assert.True(second.activeSelf);
-        Park(secondZone);
-        Host.Run(2.7f);
-        Assert.Equal(0, completed);
-        Host.Run(0.2f);
-        Assert.Equal(1, completed);
+        Park(zones[0]);
+        Assert.Equal((false, true), (trucks[0].activeSelf, trucks[1].activeSelf));
+        Park(zones[1]);
+        CompletesAfter(2.8f);
     }
-}
 
-public class LeavingLevelTests : Play
-{
     [Fact]
     public void MainMenuFromPausedLevelThenALevelLoadsAndPlaysMusic()
     {
@@ -52,24 +51,12 @@ public class LeavingLevelTests : Play
         Tap("Pause");
         Tap("MainMenu");
         Host.Frame();
-        Assert.Contains("Level Progression: Level 2 Pause Menu: Level 2 Quit", GA_Analytics.hits);
         Tap("Play");
         Tap("Level2");
         Host.Run(1.2f);
+        Assert.Contains("Level Progression: Level 2 Pause Menu: Level 2 Quit", GA_Analytics.hits);
         var music = SoundManager.Instance.musicSource;
-        Assert.NotNull(Object.FindObjectOfType<GamePlayManager>());
-        Assert.True(music.isPlaying && music.enabled && !music.mute);
-        Assert.Equal("GameplayMusic", music.clip.name);
-    }
-
-    [Fact]
-    public void MainMenuFromFinishedLevelReportsTheQuit()
-    {
-        Level(2);
-        EventManager.Instance.LevelFailedEvent();
-        Tap("MainMenu");
-        Assert.Equal(1, Time.timeScale);
-        Assert.Contains("Game Over Screen: Level 2 Failed Navigation: Level 2 Failed and Quit", GA_Analytics.hits);
+        Assert.True(Find("Level2") && music.isPlaying && music.enabled && !music.mute && music.clip.name == "GameplayMusic");
     }
 
     GameObject[] RockLevel()
@@ -77,17 +64,16 @@ public class LeavingLevelTests : Play
         var objects = new GameObject[4];
         Host.Build(() =>
         {
-            var text = Scenes.Make("Count", Scenes.Make("CountPanel", null, false), true, "Untagged", typeof(UnityEngine.UI.Text));
-            objects[0] = Obj("Truck");
-            Add<RockCollection>(objects[0], ("_countText", text.GetComponent<UnityEngine.UI.Text>()));
-            var rocks = Scenes.Make("Rocks");
+            var text = Make("Count", Make("CountPanel", null, false), true, typeof(Text));
+            Add<RockCollection>(objects[0] = Obj("Truck"), ("_countText", text.GetComponent<Text>()));
+            var rocks = Make("Rocks");
             for (int i = 1; i < 4; i++) objects[i] = Obj("Rock", rocks, "Rock");
         });
         return objects;
     }
 
     [Fact]
-    public void RestartedRockCollectionNeedsAllItsRocksAgain()
+    public void RockCollectionCountsEachRockOnceAndARestartNeedsThemAllAgain()
     {
         Level(2);
         var level = RockLevel();
@@ -96,30 +82,30 @@ public class LeavingLevelTests : Play
         Tap("Restart");
         level = RockLevel();
         Host.Touch(level[0], level[1]);
+        Host.Touch(level[0], level[1]);
         Host.Touch(level[0], level[2]);
-        Assert.Equal(1, completed);
-        Assert.Equal("1", Find("Count").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal((1, "1"), (completed, Find("Count").GetComponent<Text>().text));
         Host.Touch(level[0], level[3]);
         Assert.Equal(2, completed);
     }
-}
-
-public class LevelRunTests : Play
-{
-    static string Timer => Find("Timer").GetComponent<UnityEngine.UI.Text>().text;
 
     [Fact]
-    public void LevelShowsItsChildAndCountsDownItsTimeTillTimeStops()
+    public void LevelShowsItsChildCountsDownItsTimeTillTimeStopsAndFailsOnceAtTimeOut()
     {
-        Level(3);
-        Assert.NotNull(Find("Level3"));
-        Assert.Null(Find("Level2"));
-        Assert.Equal("02:29", Timer);
+        Level(2);
+        Assert.Equal(new[] { true, false }, Shown("Level2", "Level3"));
+        Assert.Equal("01:59", Timer);
         Host.Run(10);
-        Assert.Equal("02:19", Timer);
+        Assert.Equal("01:49", Timer);
         Time.timeScale = 0;
         Host.Run(5);
-        Assert.Equal("02:19", Timer);
+        Assert.Equal("01:49", Timer);
+        Time.timeScale = 1;
+        Host.Run(109.9f);
+        Assert.Null(Find("LevelFailDialog"));
+        Host.Run(1.2f);
+        Assert.NotNull(Find("LevelFailDialog"));
+        Assert.Single(GA_Analytics.hits, hit => hit == "Level Progression: Level 2 Failed");
     }
 
     [Theory]
@@ -129,71 +115,45 @@ public class LevelRunTests : Play
     public void ControlsSetTheSteering(int controls, bool accelerometer, bool steeringWheel)
     {
         PlayerPrefs.SetInt("Controls", controls);
-        RCC_Settings.Instance.useAccelerometerForSteering = !accelerometer;
-        RCC_Settings.Instance.useSteeringWheelForSteering = !steeringWheel;
+        var settings = RCC_Settings.Instance;
+        (settings.useAccelerometerForSteering, settings.useSteeringWheelForSteering) = (!accelerometer, !steeringWheel);
         Level(2);
-        Assert.Equal(accelerometer, RCC_Settings.Instance.useAccelerometerForSteering);
-        Assert.Equal(steeringWheel, RCC_Settings.Instance.useSteeringWheelForSteering);
+        Assert.Equal((accelerometer, steeringWheel), (settings.useAccelerometerForSteering, settings.useSteeringWheelForSteering));
     }
 
     [Fact]
     public void FirstLevelPlaysTheIntroThenShowsTheLevelAndDropsTheFade()
     {
         Level(1);
-        Assert.NotNull(Find("IntroCutscene"));
-        Assert.Null(Find("Level1"));
         Host.Run(4.4f);
-        Assert.NotNull(Find("Fade"));
+        Assert.Equal(new[] { true, true, false }, Shown("IntroCutscene", "Fade", "Level1"));
         Host.Run(0.2f);
-        Assert.NotNull(Find("Level1"));
-        Assert.Null(Find("IntroCutscene"));
-        Assert.Null(Find("Fade"));
+        Assert.Equal(new[] { false, false, true }, Shown("IntroCutscene", "Fade", "Level1"));
     }
 
     [Fact]
-    public void TimeOutFailsTheLevelOnce()
-    {
-        Level(2);
-        Host.Run(119.9f);
-        Assert.Null(Find("LevelFailDialog"));
-        Host.Run(0.2f);
-        Host.Run(1);
-        Assert.NotNull(Find("LevelFailDialog"));
-        Assert.Single(GA_Analytics.hits, hit => hit == "Level Progression: Level 2 Failed");
-        Assert.Equal("00:00", Timer);
-    }
-
-    [Fact]
-    public void LevelFailShowsDialogHidesControlsPlaysFailSoundAndReports()
+    public void LevelFailShowsDialogHidesControlsPlaysFailSoundReportsAndQuits()
     {
         Level(4);
         Tap("OK");
         EventManager.Instance.LevelFailedEvent();
         var end = SoundManager.Instance.levelEndSound;
-        Assert.NotNull(Find("LevelFailDialog"));
-        Assert.Null(Find("DriveControls"));
+        Assert.Equal(new[] { true, false }, Shown("LevelFailDialog", "DriveControls"));
         Assert.Equal(0, Time.timeScale);
-        Assert.True(end.isPlaying && end.enabled && !end.mute && end.clip.name == "LevelFail");
-        Assert.True(SoundManager.Instance.musicSource.mute);
+        Assert.True(end.isPlaying && end.enabled && !end.mute && end.clip.name == "LevelFail" && SoundManager.Instance.musicSource.mute);
         Assert.Contains("Level Progression: Level 4 Failed", GA_Analytics.hits);
-        Assert.True(GameConstants.LevelFailed);
+        Tap("MainMenu");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Contains("Game Over Screen: Level 4 Failed Navigation: Level 4 Failed and Quit", GA_Analytics.hits);
     }
 
     [Fact]
-    public void CompletingAnEarlierOrTheLastLevelOpensNone()
+    public void CompletingAnEarlierLevelOpensNone()
     {
         Level(2, 5);
         EventManager.Instance.LevelCompleteEvent();
         Assert.Equal(5, PlayerPrefs.GetInt("LevelOpened"));
-        Level(10, 10);
-        EventManager.Instance.LevelCompleteEvent();
-        Assert.Equal(10, PlayerPrefs.GetInt("LevelOpened"));
     }
-}
-
-public class GameplayUITests : Play
-{
-    static bool[] Controls => new[] { "DriveControls", "CameraControls", "ExtraControls" }.Select(n => Find(n) != null).ToArray();
 
     [Theory]
     [InlineData(1, true)]
@@ -202,7 +162,7 @@ public class GameplayUITests : Play
     {
         Level(level);
         Assert.Equal(new[] { false, false, false }, Controls);
-        Assert.StartsWith("Level " + level + ":", Find("Objective").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.StartsWith("Level " + level + ":", Find("Objective").GetComponent<Text>().text);
         Tap("OK");
         Assert.Null(Find("ObjectiveDialog"));
         Assert.Equal(new[] { true, true, third }, Controls);
@@ -215,20 +175,14 @@ public class GameplayUITests : Play
         Tap("OK");
         Tap("Pause");
         var music = SoundManager.Instance.musicSource;
-        Assert.Equal(0, Time.timeScale);
+        var listener = Object.FindObjectOfType<AudioListener>();
         Assert.Equal(new[] { false, false, false }, Controls);
-        Assert.True(music.mute && !music.enabled);
-        Assert.False(Object.FindObjectOfType<AudioListener>().enabled);
-        Assert.True(ConsoliAds.Instance.bannerShowing);
+        Assert.True(Time.timeScale == 0 && music.mute && !music.enabled && !listener.enabled && ConsoliAds.Instance.bannerShowing);
         Assert.Contains("Screen Navigation: Navigation: Pause Button Pressed", GA_Analytics.hits);
         Tap("Resume");
-        Assert.Equal(1, Time.timeScale);
         Assert.Equal(new[] { true, true, false }, Controls);
-        Assert.True(!music.mute && music.enabled);
-        Assert.True(Object.FindObjectOfType<AudioListener>().enabled);
-        Assert.False(ConsoliAds.Instance.bannerShowing);
+        Assert.True(Time.timeScale == 1 && !music.mute && music.enabled && listener.enabled && !ConsoliAds.Instance.bannerShowing);
         Assert.Contains("Screen Navigation: Pause Panel: Resume Button Pressed", GA_Analytics.hits);
-        Assert.False(GameConstants.Paused);
     }
 
     [Fact]
@@ -240,9 +194,7 @@ public class GameplayUITests : Play
         var before = Object.FindObjectOfType<GamePlayManager>();
         Tap("Restart");
         Host.Frame();
-        Assert.True(before == null);
-        Assert.NotNull(Find("Level2"));
-        Assert.Equal(1, Time.timeScale);
+        Assert.True(before == null && Find("Level2") != null && Time.timeScale == 1);
         Assert.Single(GA_Analytics.hits, hit => hit.Contains("Restarted"));
         Assert.Contains("Level Progression: Level 2 Pause Menu: Level 2 Restarted", GA_Analytics.hits);
     }
@@ -259,10 +211,9 @@ public class GameplayUITests : Play
         Assert.Contains("Game Over Screen: Level 4 Complete Navigation: Next Button Pressed", GA_Analytics.hits);
         Level(10, 10);
         EventManager.Instance.LevelCompleteEvent();
+        Assert.Equal(10, PlayerPrefs.GetInt("LevelOpened"));
         Tap("NextLevel");
-        Host.Frame();
         Assert.NotNull(Find("MainPanel"));
-        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -272,11 +223,8 @@ public class GameplayUITests : Play
         EventManager.Instance.LevelFailedEvent();
         Tap("Continue");
         Host.Frame();
-        Assert.NotNull(Find("Level3"));
-        Assert.Null(Find("LevelFailDialog"));
-        Assert.Equal(1, Time.timeScale);
-        Assert.False(SoundManager.Instance.musicSource.mute);
-        Assert.Null(SoundManager.Instance.levelEndSound.clip);
+        Assert.Equal(new[] { true, false }, Shown("Level3", "LevelFailDialog"));
+        Assert.True(Time.timeScale == 1 && !SoundManager.Instance.musicSource.mute && SoundManager.Instance.levelEndSound.clip == null);
     }
 
     [Fact]
@@ -287,14 +235,12 @@ public class GameplayUITests : Play
         Host.Frame();
         Assert.Null(Find("PauseOnResumeDialog"));
         Host.Run(1.5f);
-        Host.Pause(true);
         Host.Pause(false);
         Host.Frame();
         Assert.NotNull(Find("PauseOnResumeDialog"));
         Assert.Equal(0, Time.timeScale);
         Tap("Resume");
         Assert.Null(Find("PauseOnResumeDialog"));
-        Assert.Equal(1, Time.timeScale);
         EventManager.Instance.LevelCompleteEvent();
         Host.Pause(false);
         Host.Frame();

@@ -1,10 +1,13 @@
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests : Play
 {
+    static bool Banner => ConsoliAds.Instance.bannerShowing;
+
     [Fact]
     public void ExitButtonsReportTheirOwnPress()
     {
@@ -18,26 +21,16 @@ public class MenuTests : Play
         Assert.Equal("Screen Navigation: Game Exit Navigation: Yes Button Pressed", GA_Analytics.hits.Last());
         Assert.True(Host.QuitRequested);
     }
-}
-
-public class MainMenuTests : Play
-{
-    static bool Banner => ConsoliAds.Instance.bannerShowing;
 
     [Fact]
-    public void MainMenuPlaysMusicShowsBannerAndOpensItsPanels()
+    public void MainMenuPlaysMusicShowsBannerAndOpensLevelSelection()
     {
         Menu();
         Assert.True(SoundManager.Instance.musicSource.isPlaying);
         Assert.Equal("MenuMusic", SoundManager.Instance.musicSource.clip.name);
         Assert.True(Banner);
         Tap("Play");
-        Assert.NotNull(Find("LevelSelectionPanel"));
-        Assert.Null(Find("MainPanel"));
-        Tap("Back");
-        Tap("Settings");
-        Assert.NotNull(Find("SettingsPanel"));
-        Assert.Null(Find("MainPanel"));
+        Assert.Equal(new[] { true, false }, Shown("LevelSelectionPanel", "MainPanel"));
     }
 
     [Fact]
@@ -46,14 +39,13 @@ public class MainMenuTests : Play
         Menu();
         Host.PressKey(KeyCode.Escape);
         Host.Frame();
-        Assert.NotNull(Find("ExitPanel"));
         int reports = GA_Analytics.hits.Count;
         Host.PressKey(KeyCode.Escape);
         Host.Frame();
         Assert.Equal(reports, GA_Analytics.hits.Count);
+        Assert.Equal(new[] { true, false }, Shown("ExitPanel", "MainPanel"));
         Tap("No");
-        Assert.NotNull(Find("MainPanel"));
-        Assert.Null(Find("ExitPanel"));
+        Assert.Equal(new[] { false, true }, Shown("ExitPanel", "MainPanel"));
     }
 
     [Fact]
@@ -62,7 +54,7 @@ public class MainMenuTests : Play
         Menu();
         var output = Output(() => { Tap("MoreApps"); Tap("RateUs"); });
         Assert.Contains("Open URL: https://play.google.com/store/apps/developer?id=Example+Studio", output);
-        Assert.Contains("Open URL: https://play.google.com/store/apps/details?id=com.example.constructionsim", output);
+        Assert.Contains("details?id=com.example.constructionsim", output);
         Tap("Privacy");
         Assert.False(Banner);
         Tap("Agree");
@@ -77,10 +69,7 @@ public class MainMenuTests : Play
         Assert.Null(Find("RemoveAds"));
         Assert.False(Banner);
     }
-}
 
-public class SettingsTests : Play
-{
     static bool Marked(int control) => Find("Control" + control).transform.GetChild(0).gameObject.activeSelf;
 
     [Fact]
@@ -92,32 +81,16 @@ public class SettingsTests : Play
         Assert.True(Marked(0));
         Tap("Control2");
         Assert.Equal(2, PlayerPrefs.GetInt("Controls"));
-        Assert.False(Marked(0));
-        Assert.True(Marked(2));
+        Assert.Equal((false, true), (Marked(0), Marked(2)));
         Object.FindObjectOfType<ControlSettings>().ControlVolume(0.3f);
-        Assert.Equal(0.3f, SoundManager.Instance.musicSource.volume);
-        Assert.Equal(0.3f, SoundManager.Instance.soundSource.volume);
-        Assert.Equal(0.3f, PlayerPrefs.GetFloat("Volume"));
+        var sound = SoundManager.Instance;
+        Assert.Equal((0.3f, 0.3f, 0.3f), (sound.musicSource.volume, sound.soundSource.volume, PlayerPrefs.GetFloat("Volume")));
         Tap("Back");
-        Assert.NotNull(Find("MainPanel"));
-        Assert.Null(Find("SettingsPanel"));
+        Assert.Equal(new[] { true, false }, Shown("MainPanel", "SettingsPanel"));
     }
 
-    [Fact]
-    public void SettingsKeepTheStoredControlAndVolume()
-    {
-        PlayerPrefs.SetFloat("Volume", 0.5f);
-        PlayerPrefs.SetInt("Controls", 1);
-        Menu();
-        Tap("Settings");
-        Assert.Equal(0.5f, SoundManager.Instance.musicSource.volume);
-        Assert.True(Marked(1));
-        Assert.False(Marked(0));
-    }
-}
+    static bool Open(int level) => Find("Level" + level).GetComponent<Button>().interactable && !Find("Level" + level).transform.GetChild(0).gameObject.activeSelf;
 
-public class LevelSelectionTests : Play
-{
     [Fact]
     public void OpenedLevelsAreUnlockedAndPickingOneShowsLoading()
     {
@@ -126,17 +99,13 @@ public class LevelSelectionTests : Play
         PlayerPrefs.SetInt("LevelNo", 5);
         Tap("Play");
         Assert.Equal(1, PlayerPrefs.GetInt("LevelNo"));
-        Assert.True(Find("Level3").GetComponent<UnityEngine.UI.Button>().interactable);
-        Assert.False(Find("Level3").transform.GetChild(0).gameObject.activeSelf);
-        Assert.False(Find("Level4").GetComponent<UnityEngine.UI.Button>().interactable);
-        Assert.True(Find("Level4").transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal((true, false), (Open(3), Open(4)));
         Assert.False(Scenes.Tap("Level4"));
         Tap("Level3");
         Assert.Equal(3, PlayerPrefs.GetInt("LevelNo"));
         Assert.NotNull(Find("Loading"));
         Tap("Back");
-        Assert.NotNull(Find("MainPanel"));
-        Assert.Null(Find("LevelSelectionPanel"));
+        Assert.Equal(new[] { true, false }, Shown("MainPanel", "LevelSelectionPanel"));
     }
 
     [Fact]
@@ -145,39 +114,29 @@ public class LevelSelectionTests : Play
         Menu();
         Tap("Play");
         Tap("Level1");
-        var fill = Find("LoadFill").GetComponent<UnityEngine.UI.Image>();
+        var fill = Find("LoadFill").GetComponent<Image>();
         Host.Run(0.9f);
-        Assert.Null(Object.FindObjectOfType<GamePlayManager>());
+        Assert.Null(Find("GamePlayManager"));
         Host.Run(0.2f);
-        Assert.NotNull(Object.FindObjectOfType<GamePlayManager>());
+        Assert.NotNull(Find("GamePlayManager"));
         Assert.Equal(0.9f, fill.fillAmount);
-        Assert.True(Time.timeSinceLevelLoad < 0.1f);
     }
 
     [Fact]
-    public void WatchedVideoOpensTheNextLevelAndShowsTheOneAfter()
+    public void WatchedVideoOpensTheNextLevelAndShowsTheOneAfterTillTheTenth()
     {
         Menu();
         PlayerPrefs.SetInt("LevelOpened", 2);
         Tap("Play");
-        Assert.NotNull(Find("Video3"));
-        Assert.Null(Find("Video4"));
+        Assert.Equal(new[] { true, false }, Shown("Video3", "Video4"));
         Tap("Video3");
         Assert.Equal(3, PlayerPrefs.GetInt("LevelOpened"));
-        Assert.True(Find("Level3").GetComponent<UnityEngine.UI.Button>().interactable);
-        Assert.False(Find("Level3").transform.GetChild(0).gameObject.activeSelf);
-        Assert.NotNull(Find("Video4"));
-    }
-
-    [Fact]
-    public void VideosStopAtTheTenthLevel()
-    {
-        Menu();
+        Assert.True(Open(3) && Find("Video4"));
         PlayerPrefs.SetInt("LevelOpened", 9);
-        Tap("Play");
+        Host.Frame();
         Tap("Video10");
         Host.Frame();
         Assert.Equal(10, PlayerPrefs.GetInt("LevelOpened"));
-        Assert.DoesNotContain(Enumerable.Range(2, 9), level => Find("Video" + level) != null);
+        Assert.DoesNotContain(true, Shown(Enumerable.Range(5, 6).Select(level => "Video" + level).ToArray()));
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -7,31 +8,33 @@ using Xunit;
 // The engine's state is static, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// Each test starts clean and counts the level-complete and level-failed events it sees.
-/// </summary>
-public abstract class Play : IDisposable
+/// <summary>Each test starts clean and counts the level-complete and level-failed events.</summary>
+public abstract class Play
 {
-    protected int completed, failed;
+    protected static int completed, failed;
+
+    static Play()
+    {
+        EventManager.OnLevelComplete += () => completed++;
+        EventManager.OnLevelFailed += () => failed++;
+    }
 
     protected Play()
     {
         Host.Reset();
-        GameConstants.Paused = GameConstants.LevelComplete = GameConstants.LevelFailed = false;
-        EventManager.OnLevelComplete += Complete;
-        EventManager.OnLevelFailed += Fail;
+        GameConstants.Paused = GameConstants.LevelComplete = GameConstants.LevelFailed = StoneCollector.done = false;
+        completed = failed = 0;
     }
 
-    void Complete() => completed++;
-    void Fail() => failed++;
-
-    public void Dispose()
+    /// <summary>Runs the seconds; the level completes at their end and not before.</summary>
+    protected void CompletesAfter(float seconds)
     {
-        EventManager.OnLevelComplete -= Complete;
-        EventManager.OnLevelFailed -= Fail;
+        Host.Run(seconds - 0.1f);
+        Assert.Equal(0, completed);
+        Host.Run(0.2f);
+        Assert.Equal(1, completed);
     }
 
-    /// <summary>The main menu scene, as the game starts.</summary>
     protected static void Menu()
     {
         Scenes.Register();
@@ -39,7 +42,6 @@ public abstract class Play : IDisposable
         Host.Frame();
     }
 
-    /// <summary>The gameplay scene of that level, after the menu.</summary>
     protected static void Level(int level, int opened = 1)
     {
         Menu();
@@ -49,14 +51,17 @@ public abstract class Play : IDisposable
         Host.Frame();
     }
 
-    /// <summary>The menu's persistent objects and an EventManager, for a level's machines.</summary>
-    protected static void Machines()
+    /// <summary>The menu's kept objects and an EventManager, then the level's machines.</summary>
+    protected static void Machines(Action build)
     {
         Menu();
-        Host.Build(() => Scenes.Make("EventManager", null, true, "Untagged", typeof(EventManager)));
+        Host.Build(() => Make("EventManager", null, true, typeof(EventManager)));
+        Host.Build(build);
     }
 
     protected static GameObject Find(string name) => GameObject.Find(name);
+
+    protected static bool[] Shown(params string[] names) => names.Select(name => Find(name) != null).ToArray();
 
     protected static void Tap(string name)
     {
@@ -64,7 +69,11 @@ public abstract class Play : IDisposable
         Host.Frame();
     }
 
-    /// <summary>An object with a collider, for contacts.</summary>
+    protected static GameObject Make(string name, GameObject parent = null, bool active = true, params Type[] components) =>
+        Scenes.Make(name, parent, active, "Untagged", components);
+
+    protected static GameObject Make(string name, params Type[] components) => Make(name, null, true, components);
+
     protected static GameObject Obj(string name, GameObject parent = null, string tag = "Untagged", bool active = true) =>
         Scenes.Make(name, parent, active, tag, typeof(BoxCollider));
 
@@ -75,16 +84,6 @@ public abstract class Play : IDisposable
         return component;
     }
 
-    /// <summary>A parking zone under the parent, with its two markers.</summary>
-    protected static GameObject[] Zone(GameObject parent)
-    {
-        var zone = Obj("Zone", parent);
-        var markers = new[] { Obj("MarkerA", zone, "Wheel"), Obj("MarkerB", zone, "Wheel") };
-        foreach (var marker in markers) marker.AddComponent<ParkingCollider>();
-        return markers;
-    }
-
-    /// <summary>Both wheels into the zone's markers, then the given seconds.</summary>
     protected static void Park(GameObject[] markers, float seconds = 2.2f)
     {
         Host.Touch(Find("FrontWheel"), markers[0]);
@@ -94,11 +93,11 @@ public abstract class Play : IDisposable
 
     protected static string Output(Action action)
     {
-        var original = Console.Out;
+        var console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
-        try { action(); }
-        finally { Console.SetOut(original); }
+        action();
+        Console.SetOut(console);
         return output.ToString();
     }
 }

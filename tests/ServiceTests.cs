@@ -1,4 +1,3 @@
-using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.Playables;
@@ -7,12 +6,16 @@ using Xunit;
 public class ServiceTests : Play
 {
     [Fact]
-    public void RemovedAdsSuppressBannersAndInterstitialsButNotHiding()
+    public void RemovedAdsSuppressBannersAndInterstitialsButNotHidingAndTheAppPauseAdAlternates()
     {
         Menu();
-        PlayerPrefs.SetInt("RemoveAds", 1);
         var ads = Ads_Analytics.Instance;
-        var output = Output(() => { ads.ShowBanner(); ads.ShowBanner(2); ads.ShowAd(1); ads.LevelCompleteAd_Analytics(1); });
+        Assert.Contains("show interstitial 1", Output(ads.OnApplicationPauseAd));
+        Assert.True(ConsoliAds.AdCalled);
+        Assert.DoesNotContain("show interstitial", Output(ads.OnApplicationPauseAd));
+        Assert.False(ConsoliAds.AdCalled);
+        PlayerPrefs.SetInt("RemoveAds", 1);
+        var output = Output(() => { ads.ShowBanner(); ads.ShowBanner(2); ads.ShowAd(1); });
         Assert.DoesNotContain("ConsoliAds: show", output);
         Assert.True(ConsoliAds.Instance.bannerShowing);
         ads.HideBanner();
@@ -20,27 +23,13 @@ public class ServiceTests : Play
     }
 
     [Fact]
-    public void AppPauseAdAlternatesWithItsFlag()
-    {
-        Menu();
-        Assert.Contains("show interstitial 1", Output(Ads_Analytics.Instance.OnApplicationPauseAd));
-        Assert.True(ConsoliAds.AdCalled);
-        Assert.DoesNotContain("show interstitial", Output(Ads_Analytics.Instance.OnApplicationPauseAd));
-        Assert.False(ConsoliAds.AdCalled);
-    }
-
-    [Fact]
     public void SecondManagersDestroyThemselves()
     {
         Menu();
-        var ads = Ads_Analytics.Instance;
-        var sound = SoundManager.Instance;
-        Host.LoadScene(1);
-        Host.Frame();
-        Assert.Same(ads, Ads_Analytics.Instance);
-        Assert.Same(sound, SoundManager.Instance);
-        Assert.Single(Object.FindObjectsOfType<Ads_Analytics>());
-        Assert.Single(Object.FindObjectsOfType<SoundManager>());
+        var kept = (Ads_Analytics.Instance, SoundManager.Instance);
+        Menu();
+        Assert.Equal(kept, (Ads_Analytics.Instance, SoundManager.Instance));
+        Assert.Equal((1, 1), (Object.FindObjectsOfType<Ads_Analytics>().Length, Object.FindObjectsOfType<SoundManager>().Length));
     }
 
     [Fact]
@@ -50,24 +39,25 @@ public class ServiceTests : Play
         var sound = SoundManager.Instance;
         var clip = new AudioClip();
         sound.PlayLevelEndSound(clip);
-        Assert.True(sound.musicSource.mute);
-        Assert.True(sound.levelEndSound.isPlaying && !sound.levelEndSound.mute && sound.levelEndSound.clip == clip);
+        Assert.True(sound.musicSource.mute && sound.levelEndSound.isPlaying && !sound.levelEndSound.mute && sound.levelEndSound.clip == clip);
         sound.PlayMusic(clip);
         Assert.False(sound.musicSource.mute);
         sound.StopLevelEndSound();
-        Assert.True(sound.levelEndSound.clip == null && !sound.levelEndSound.isPlaying);
+        Assert.False(sound.levelEndSound.clip || sound.levelEndSound.isPlaying);
         sound.PlayLoop(clip);
         Assert.True(sound.soundSource.isPlaying);
         sound.StopLoop();
-        Assert.True(sound.soundSource.clip == null && !sound.soundSource.isPlaying);
+        Assert.False(sound.soundSource.clip || sound.soundSource.isPlaying);
+        var sources = Object.FindObjectsOfType<AudioSource>();
         sound.StopAllAudio();
-        Assert.All(Object.FindObjectsOfType<AudioSource>(), source => Assert.True(source.mute));
+        Assert.DoesNotContain(sources, source => !source.mute);
         sound.PlayAllAudio();
-        Assert.All(Object.FindObjectsOfType<AudioSource>(), source => Assert.False(source.mute));
+        Assert.DoesNotContain(sources, source => source.mute);
+        var listener = Object.FindObjectOfType<AudioListener>();
         sound.EnableAudioListener(false);
-        Assert.False(Object.FindObjectOfType<AudioListener>().enabled);
+        Assert.False(listener.enabled);
         sound.EnableAudioListener(true);
-        Assert.True(Object.FindObjectOfType<AudioListener>().enabled);
+        Assert.True(listener.enabled);
     }
 
     [Fact]
@@ -77,25 +67,21 @@ public class ServiceTests : Play
         GameObject cutscene = null;
         Host.Build(() =>
         {
-            cutscene = Scenes.Make("Cutscene", null, true, "Untagged", typeof(PlayableDirector));
+            cutscene = Make("Cutscene", typeof(PlayableDirector));
             cutscene.GetComponent<PlayableDirector>().duration = 2;
             Add<CutSceneCamera>(cutscene, ("playableTimeline", cutscene.GetComponent<PlayableDirector>()));
         });
         Host.Run(1.9f);
-        Assert.Null(Find("GamePlayManager"));
-        Assert.False(Find("Canvas").GetComponent<Canvas>().enabled);
+        Assert.False(Find("GamePlayManager") || Find("Canvas").GetComponent<Canvas>().enabled);
         Host.Run(0.2f);
-        Assert.NotNull(Find("GamePlayManager"));
-        Assert.True(Find("Canvas").GetComponent<Canvas>().enabled);
-        Assert.False(cutscene.activeSelf);
+        Assert.True(Find("GamePlayManager") && Find("Canvas").GetComponent<Canvas>().enabled && !cutscene.activeSelf);
     }
 
     [Fact]
     public void EndCameraReportsCompleteOrFailAfterItsWait()
     {
-        Machines();
-        Host.Build(() => Scenes.Make("EndCamera").AddComponent<GameEndCamera>().levelComplete = true);
-        Host.Build(() => { var fail = Scenes.Make("FailCamera").AddComponent<GameEndCamera>(); fail.levelFail = true; fail.wait = 3; });
+        Machines(() => Make("EndCamera").AddComponent<GameEndCamera>().levelComplete = true);
+        Host.Build(() => { var fail = Make("FailCamera").AddComponent<GameEndCamera>(); fail.levelFail = true; fail.wait = 3; });
         Host.Run(1.9f);
         Assert.Equal((0, 0), (completed, failed));
         Host.Run(0.2f);

@@ -90,8 +90,9 @@ namespace UnityEngine
         {
             get
             {
-                float ex = MathF.Asin(Math.Clamp(2 * (w * x - y * z), -1f, 1f));
-                float ey = MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
+                float m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
+                float ex = MathF.Atan2(2 * (w * x - y * z), MathF.Sqrt(m02 * m02 + m22 * m22));
+                float ey = MathF.Atan2(m02, m22);
                 float ez = MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
                 return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
             }
