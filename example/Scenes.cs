@@ -127,6 +127,7 @@ public static class Scenes
         }
         // The level buttons after the first, so the one after the last open level is at LevelOpened - 1.
         rewarded.videoBtns = videos.ToArray();
+        Button("Select", selectionPanel, selection.OnBtnSelect);
         Button("Back", selectionPanel, selection.OnBtnBack);
 
         var loader = loading.AddComponent<Loading>();
