@@ -29,8 +29,9 @@ public class MobileCrane : MonoBehaviour
     {
         // Starting X positions become the lower clamp, so each arm extends by its Extend amount
         // and never retracts past its start.
-        _lowerArmInitialLength = lowerArm.localPosition.x;
-        _middleArmInitialLength = middleArm.localPosition.x;
+        // Either arm may be unassigned, as in Update.
+        if (lowerArm) _lowerArmInitialLength = lowerArm.localPosition.x;
+        if (middleArm) _middleArmInitialLength = middleArm.localPosition.x;
 
     }
     float h, v;
