@@ -103,8 +103,8 @@ public class Drill : MonoBehaviour
 
             // Read before Destroy takes effect, so childCount still includes obj. With 6 children
             // and a total of 5, the first break gives 4/5 = 0.8.
-            float progress = (float)(obj.transform.parent.childCount - 2) / (float)totalPickables;
-            _progressBar.fillAmount = (progress);
+            float progress = (float)(obj.transform.parent.childCount - 2) / totalPickables;
+            _progressBar.fillAmount = progress;
 
 
             Destroy(obj);

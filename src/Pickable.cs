@@ -39,7 +39,7 @@ public class Pickable : MonoBehaviour
                 }
                 if (prefabInstance)
                 {
-                    GameObject instance = (GameObject)Instantiate(prefabInstance, col.transform.position, Quaternion.identity);
+                    GameObject instance = Instantiate(prefabInstance, col.transform.position, Quaternion.identity);
                     Destroy(instance, 1f);
                 }
                 // At two or fewer children the parent is destroyed and the level completes.
@@ -54,7 +54,7 @@ public class Pickable : MonoBehaviour
                 }
                 // childCount is still read before the destroy takes effect this frame. Example: 10
                 // children gives a total of 9; touching one gives 8 / 9.
-                float fillAmount = (float)(col.transform.parent.childCount - 2) / (float)totalPickables;
+                float fillAmount = (float)(col.transform.parent.childCount - 2) / totalPickables;
                 progressBar.fillAmount = fillAmount;
 
             }
