@@ -57,7 +57,7 @@ public class Builder : MonoBehaviour
         StartCoroutine(InstantiateObjectCoroutine());
     }
 
-    System.Collections.IEnumerator InstantiateObjectCoroutine()
+    IEnumerator InstantiateObjectCoroutine()
     {
         if (enableCamera)
             GetComponent<EnableDisableObjects>().HandleObjects();

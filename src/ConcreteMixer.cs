@@ -17,7 +17,7 @@ public class ConcreteMixer : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        mainCamera = Camera.main.GetComponent<Camera>();
+        mainCamera = Camera.main;
         if (!dropCementParking.activeSelf)
         {
             StartCoroutine(FillMixer());

@@ -18,7 +18,7 @@ public class DropedItemSensor : MonoBehaviour
         }
     }
 
-    private System.Collections.IEnumerator LevelFailed()
+    private IEnumerator LevelFailed()
     {
         yield return new WaitForSeconds(1.0f);
         EventManager.Instance.LevelFailedEvent();

@@ -233,9 +233,8 @@ public class GamePlayUIManager : MonoBehaviour
     void MuteAudio(bool mute)
     {
         AudioSource[] audioSources = FindObjectsOfType<AudioSource>();
-        for (int i = 0; i < audioSources.Length; i++)
+        foreach (AudioSource item in audioSources)
         {
-            AudioSource item = audioSources[i];
             item.mute = mute;
             item.enabled = !mute;
         }

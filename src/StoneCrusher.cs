@@ -25,7 +25,7 @@ public class StoneCrusher : MonoBehaviour
             }
           
             if (prefabInstance) {
-                var effect = Instantiate (prefabInstance, col.transform.position, Quaternion.identity);
+                Instantiate (prefabInstance, col.transform.position, Quaternion.identity);
             }
             // Two or fewer children means this is the last rock, so the level ends five seconds
             // later.
