@@ -43,7 +43,7 @@ public class PlantBomb : MonoBehaviour
     }
 
     /// <summary>
-    /// Called by name, not from shown code; reached by the planting animation started above.
+    /// Called by name from the planting animation started above.
     /// </summary>
     private void PlaceBomb()
     {
